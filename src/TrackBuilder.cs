@@ -5,7 +5,7 @@ using MiniJSON;
 using System.IO;
 using Assets.Scripts.LorleNex;
 
-public class TrackBuilder : MonoBehaviour
+public partial class TrackBuilder : MonoBehaviour
 {
 	// this is the only place where this shared instance is allowed to be accessed, by anyone else.
 	public static TrackBuilder SharedInstance;

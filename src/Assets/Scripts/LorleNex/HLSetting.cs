@@ -11,6 +11,7 @@ namespace Assets.Scripts.LorleNex
         [System.Serializable]
         public enum Environment
         {
+            None = 0,
             WhimsyWoodsId = 1,
             DarkForestId = 2,
             YellowBrickRoadId = 3,

@@ -1,0 +1,11 @@
+public enum TrackPieceTypeCategory
+{
+    kTrackPieceCategoryNormal,
+    kTrackPieceCategoryCompoundPieceStart,
+    kTrackPieceCategoryCompoundPieceMiddle,
+    kTrackPieceCategoryCompoundPieceEnd,
+    kTrackPieceCategoryEnvironmentTransitionStart,
+    kTrackPieceCategoryEnvironmentTransitionEnd,
+    kTrackPieceCategoryEnvironmentSetTransitionStart,
+    kTrackPieceCategoryEnvironmentSetTransitionEnd
+}
