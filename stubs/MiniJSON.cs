@@ -48,7 +48,9 @@ namespace MiniJSON
                 case JsonValueKind.String:
                     return element.GetString();
                 case JsonValueKind.Number:
-                    return element.TryGetInt64(out long number) ? number : element.GetDouble();
+                    if (element.TryGetInt64(out long number))
+                        return number;
+                    return element.GetDouble();
                 case JsonValueKind.True:
                     return true;
                 case JsonValueKind.False:
