@@ -358,7 +358,8 @@ public partial class TrackBuilder : MonoBehaviour
         {
             Dictionary<string, string> parameters = new Dictionary<string, string>();
             parameters.Add("Exception", e.ToString());
-            // Any write failure is reported only through the false return value.
+            // A write failure is logged and reported through the false return value.
+            Debug.LogError("SaveFile " + code + ": " + parameters["Exception"]);
             ret = false;
         }
         return ret;

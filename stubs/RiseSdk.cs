@@ -1,5 +1,6 @@
 // Stand-in for the RiseSdk ad and billing service, which is not rebuilt here. Ads are only logged,
-// a reward ad answers at once, and a payment always answers unpaid unless a test's own call sets
+// a reward ad answers at once (or not until a test calls the listener, where RewardAdWatched is
+// null), and a payment always answers unpaid unless a test's own call sets
 // PaymentResult.
 using System;
 using UnityEngine;
@@ -10,7 +11,7 @@ public class RiseSdk
 
     public bool Initialized;
     public string LastAd;
-    public bool RewardAdWatched = true;
+    public bool? RewardAdWatched = true;
     public int PaymentResult = 2;
 
     public void Init()
@@ -31,7 +32,8 @@ public class RiseSdk
 
     public void ShowRewardAd(int rewardId)
     {
-        RiseSdkListener.OnRewardAdEvent?.Invoke(RewardAdWatched, rewardId);
+        if (RewardAdWatched.HasValue)
+            RiseSdkListener.OnRewardAdEvent?.Invoke(RewardAdWatched.Value, rewardId);
     }
 
     public void Pay(int billId)

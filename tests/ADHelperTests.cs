@@ -99,6 +99,23 @@ public class ADHelperTests
     }
 
     [Fact]
+    public void AnAdWatchedAfterTheTimeOutDoesNotReviveAgain()
+    {
+        ADHelper helper = BuildAdScene();
+        helper.ShowReviveADRate = 1;
+        helper.ShowReviveADTimes = 2;
+        RiseSdk.Instance.RewardAdWatched = null;
+        UIResurrectMenuOz menu = UIManagerOz.SharedInstance.inGameVC.resurrectMenu2;
+        Assert.True(helper.CanShowReviveAD());
+        helper.ShowReviveAD();
+        SceneHost.Step(5);
+        menu.isShown = true;
+        RiseSdkListener.OnRewardAdEvent(true, 1);
+        Assert.True(menu.isShown);
+        Assert.True(helper.CanShowReviveAD());
+    }
+
+    [Fact]
     public void RemoveAdsOfferIsShownOnceADayAndOnlyAPaymentBuysIt()
     {
         ADHelper helper = BuildAdScene(lastBillingDay: "0");

@@ -96,7 +96,10 @@ namespace Assets.Scripts.LorleNex
             RiseSdkListener.OnRewardAdEvent -= GetFreeCoin;
             if (success)
             {
-                Revive(rewardId);
+                if (!IsRevived)
+                {
+                    Revive(rewardId);
+                }
             }
             else
             {
