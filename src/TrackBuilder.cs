@@ -359,7 +359,7 @@ public partial class TrackBuilder : MonoBehaviour
             Dictionary<string, string> parameters = new Dictionary<string, string>();
             parameters.Add("Exception", e.ToString());
             // A write failure is logged and reported through the false return value.
-            Debug.LogError("SaveFile " + code + ": " + parameters["Exception"]);
+            Debug.LogError("SaveFile " + code + ": " + e);
             ret = false;
         }
         return ret;
