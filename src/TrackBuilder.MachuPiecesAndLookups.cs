@@ -283,7 +283,7 @@ public partial class TrackBuilder : MonoBehaviour
 		tpType.CompoundPieceEndType = TrackPiece.PieceType.kTPLedgeLeftEnd;
 		// Ledges need at least 4 middle pieces.
 		tpType.CompoundPieceMinMiddleCount = 4;
-		tpType.CompoundPieceMaxMiddleCount = TunnelTransitionEnvironmentSetId;
+		tpType.CompoundPieceMaxMiddleCount = 10;
 		tpType.IsLedgeLeft = true;
 		tpType.DifficultyLevel = 3;
 		tpType.AddVariation("ledge_start_left_a", 0);
@@ -320,7 +320,7 @@ public partial class TrackBuilder : MonoBehaviour
 		tpType.CompoundPieceMiddleType = TrackPiece.PieceType.kTPLedgeRightMiddle;
 		tpType.CompoundPieceEndType = TrackPiece.PieceType.kTPLedgeRightEnd;
 		tpType.CompoundPieceMinMiddleCount = 4;
-		tpType.CompoundPieceMaxMiddleCount = TunnelTransitionEnvironmentSetId;
+		tpType.CompoundPieceMaxMiddleCount = 10;
 		tpType.IsLedgeRight = true;
 		tpType.DifficultyLevel = 3;
 		tpType.AddVariation("ledge_start_right_a", 0);
