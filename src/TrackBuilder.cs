@@ -177,26 +177,26 @@ public partial class TrackBuilder : MonoBehaviour
             switch (SetId)
             {
                 default: break;
-                case 1:
+                case (int)HLSetting.Environment.WhimsyWoodsId:
                     if (LoadFile("ww", ref PieceTypes, true))
                     {
                         Debug.Log("ww Load success");
                     }
 
                     break;
-                case 2:
+                case (int)HLSetting.Environment.DarkForestId:
                     if (LoadFile("df", ref PieceTypes, true))
                     {
                         Debug.Log("df Load success");
                     }
                     break;
-                case 3:
+                case (int)HLSetting.Environment.YellowBrickRoadId:
                     if (LoadFile("ybr", ref PieceTypes, true))
                     {
                         Debug.Log("ybr Load success");
                     }
                     break;
-                case 4:
+                case (int)HLSetting.Environment.EmeraldCityId:
                     if (LoadFile("ec", ref PieceTypes, true))
                     {
                         Debug.Log("ec Load success");
