@@ -356,8 +356,6 @@ public partial class TrackBuilder : MonoBehaviour
         }
         catch (Exception e)
         {
-            Dictionary<string, string> parameters = new Dictionary<string, string>();
-            parameters.Add("Exception", e.ToString());
             // A write failure is logged and reported through the false return value.
             Debug.LogError("SaveFile " + code + ": " + e);
             ret = false;
