@@ -293,17 +293,17 @@ public partial class TrackBuilder : MonoBehaviour
     /// Load the the piece configuration.
     /// </summary>
     /// <param name="code">Code is the one in the file name"ex default: dat", 'ybr: Yellowbrick road'</param>
-    public static bool LoadFile(string code, ref Dictionary<TrackPiece.PieceType, TrackPieceTypeDefinition> PieceTypes, bool overLoad)
+    public static bool LoadFile(string code, ref Dictionary<TrackPiece.PieceType, TrackPieceTypeDefinition> pieceTypes, bool overLoad)
     { 
         string path = "OZGameData/EnvironmentTrackPieceSet/" + code;
         // When overLoad is false, the caller's dictionary is filled as is, so it must already
         // exist, and keys already in it cause Add to throw.
         if (overLoad)
         {
-            if (PieceTypes != null)
-                PieceTypes.Clear();
+            if (pieceTypes != null)
+                pieceTypes.Clear();
             else
-                PieceTypes = new Dictionary<TrackPiece.PieceType, TrackPieceTypeDefinition>();
+                pieceTypes = new Dictionary<TrackPiece.PieceType, TrackPieceTypeDefinition>();
         }
         // Resources.Load takes the path without the file extension, under a Resources folder.
         // SaveFile writes the same path with ".txt" added.
@@ -323,7 +323,7 @@ public partial class TrackBuilder : MonoBehaviour
             piceTrackDefinition.SetDataFromDictionary((string)(item.Value));
             // If two entries decode to the same TrackType, Add throws and the load stops part way,
             // leaving a partly filled dictionary.
-            PieceTypes.Add(piceTrackDefinition.TrackType, piceTrackDefinition);
+            pieceTypes.Add(piceTrackDefinition.TrackType, piceTrackDefinition);
         }
         return true;
     }
