@@ -710,13 +710,13 @@ public partial class TrackBuilder : MonoBehaviour
 			// returns the balloon definition, and null means none of the tables has it.
 			if (index == 0)
 			{
-				TrackPieceTypeDefinition test = GetTypesFromBalloon(trackType);
+				TrackPieceTypeDefinition fallback = GetTypesFromBalloon(trackType);
 				
 				
-				if (test == null)
-					test = GetTypesFromTunnel(trackType);
+				if (fallback == null)
+					fallback = GetTypesFromTunnel(trackType);
 				
-				return test;
+				return fallback;
 			}
 			return null;
 		}
