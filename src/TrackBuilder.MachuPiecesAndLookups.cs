@@ -675,8 +675,7 @@ public partial class TrackBuilder : MonoBehaviour
 
 	// Use this for initialization
 	void Start() {
-		// SharedInstance is only assigned in Start. Code that reads it earlier, for example in
-		// another object's Awake, sees whatever value it held before.
+		// Awake has already set SharedInstance; this sets it again.
 		SharedInstance = this;
 	}
 

@@ -134,8 +134,8 @@ public partial class TrackBuilder : MonoBehaviour
 	{
         if (Settings.GetBool("envset-junction", false))
         {
-            // One slot per scene in HLSetting. Slots for None, or whose file is missing, stay
-            // null.
+            // One slot per scene in HLSetting. Slots for None stay null; a slot whose file is
+            // missing holds an empty table.
             allPieceTypes = new Dictionary<TrackPiece.PieceType, TrackPieceTypeDefinition>[HLSetting.Instacne.envCount];
 
             for (int i = 0; i < allPieceTypes.Length; i++ )
@@ -246,7 +246,7 @@ public partial class TrackBuilder : MonoBehaviour
 
             int id = 0;
             // Searching backwards means that if a set id appears in more than one scene slot, the
-            // lowest index wins. If no slot matches, id stays 0 and the first slot's pieces are
+            // highest index wins. If no slot matches, id stays 0 and the first slot's pieces are
             // used.
             for (int i = HLSetting.Instacne.envCount - 1; i >= 0; i--)
             {
@@ -258,8 +258,8 @@ public partial class TrackBuilder : MonoBehaviour
             }
 
 
-            // allPieceTypes[id] is null when that slot is None or its file failed to load, and
-            // enumerating it would then throw.
+            // allPieceTypes[id] is null when that slot is None, and enumerating it would then
+            // throw.
             foreach (KeyValuePair<TrackPiece.PieceType, TrackPieceTypeDefinition> e in allPieceTypes[id])
             {
                 PieceTypes.Add(e.Key, e.Value);
@@ -382,7 +382,7 @@ public partial class TrackBuilder : MonoBehaviour
 
         TrackPieceTypeDefinition piece = new TrackPieceTypeDefinition();
 
-        // these strings MUST appear in the Prestab
+        // these strings MUST appear in the Prefab
         piece = new TrackPieceTypeDefinition();
         piece.TrackType = TrackPiece.PieceType.kTPBalloonEntrance;
         piece.TrackCategory = TrackPieceTypeCategory.kTrackPieceCategoryEnvironmentTransitionStart;
@@ -456,7 +456,7 @@ public partial class TrackBuilder : MonoBehaviour
 
         TrackPieceTypeDefinition piece;
 
-        // these strings MUST appear in the Prestab
+        // these strings MUST appear in the Prefab
         piece = new TrackPieceTypeDefinition();
         piece.TrackType = TrackPiece.PieceType.kTPTransitionTunnelEntrance;
         piece.TrackCategory = TrackPieceTypeCategory.kTrackPieceCategoryEnvironmentSetTransitionStart;
